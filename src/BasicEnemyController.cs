@@ -80,7 +80,7 @@ public class BasicEnemyController : MonoBehaviour
 			}
 			else if (count > duration*20)
 			{
-				count = -1;
+				count = 0;
 			}
 			else 
 			{

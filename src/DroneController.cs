@@ -34,11 +34,12 @@ public class DroneController : MonoBehaviour
 		step = 0;
 		pathLength = path.Length;
 
-		// Appends the inverse of each command so the drone retraces its path. "fR" becomes "fRbL".
+		// Appends the inverse of each command, last first, so the drone retraces its path. "fR"
+		// becomes "fRLb".
 		// The loop uses the original length, so letters added here are not inverted again.
 		if (autoReturn == true) 
 		{
-			for (int x = 0; x < pathLength; x++) 
+			for (int x = pathLength - 1; x >= 0; x--) 
 			{
 				if (path [x] == 'f') 
 				{

@@ -59,8 +59,7 @@ public class Laser : MonoBehaviour
 		playerRay = new Ray (tr.position, new Vector3 (ptr.position.x - tr.position.x, ptr.position.y - tr.position.y, ptr.position.z - tr.position.z));
 		look = new Ray (tr.position, tr.forward);
 		
-		// Uses test from the previous frame, so the first frame sees a default ray.
-		if (Physics.Raycast(test, out hit, Mathf.Infinity, 9) && hit.collider.gameObject.name == "Player") 
+		if (Physics.Raycast(look, out hit, Mathf.Infinity, 9) && hit.collider.gameObject.name == "Player") 
 		{
 			end.SetActive (true);
 			player.GetComponent<PlayerController> ().detected = true;

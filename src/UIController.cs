@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the euler angles from the raw quaternion components, which are values in [-1,1] and not
-/// degrees.
+/// Turns the element to the camera's euler angles.
 /// </summary>
 public class UIController : MonoBehaviour
 {
@@ -20,6 +19,6 @@ public class UIController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		tr.eulerAngles = new Vector3 (ptr.rotation.x, ptr.rotation.y, ptr.rotation.z);
+		tr.eulerAngles = ptr.eulerAngles;
 	}
 }

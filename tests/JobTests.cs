@@ -93,4 +93,45 @@ public class JobTests
 		Assert.True (Get<DroneController> ("Spot Drone").isDown);
 		Assert.True (Get<flatten> ("Spotlight").isDown);
 	}
+
+	[Fact]
+	public void LeftSweepGoesOutAndEndsEachCycleWhereItBegan ()
+	{
+		BasicEnemyController sweep = Get<BasicEnemyController> ("Security Camera");
+		sweep.subType = "left";
+		sweep.duration = 1;
+		Frames (11);
+		Assert.Equal (176.7f, sweep.transform.eulerAngles.y, 0.1f);
+		Frames (11);
+		float begun = sweep.transform.eulerAngles.y;
+		Frames (21 * 3);
+		Assert.Equal (begun, sweep.transform.eulerAngles.y, 0.1f);
+	}
+
+	[Fact]
+	public void LaserCatchesThePlayerInItsBeamOnTheFirstFrame ()
+	{
+		Place ("Player", 6, 1, 3);
+		Frames (1);
+		Assert.NotNull (GameObject.Find ("Game Over"));
+		Assert.True (Get<PlayerController> ("Player").detected);
+	}
+
+	[Fact]
+	public void InterfaceTurnsLikeTheCamera ()
+	{
+		Look (90, 0);
+		Frames (1);
+		Assert.Equal (90, Get<Transform> ("InGameCanvas").eulerAngles.y, 0.5f);
+	}
+
+	[Fact]
+	public void AutoReturnRetracesAPathWithATurn ()
+	{
+		Get<DroneController> ("Laser Drone").path = "fR";
+		Frames (291);
+		Vector3 looped = Get<Transform> ("Laser Drone").position;
+		Frames (292);
+		Assert.Equal (0, Vector3.Distance (looped, Get<Transform> ("Laser Drone").position), 0.02f);
+	}
 }
