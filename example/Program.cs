@@ -20,7 +20,7 @@ public static class Level
 		{
 			new GameObject ("ScoreSaver").AddComponent<ScoreSaver> ().mode = mode;
 		}
-		GameObject player = Box (Make ("Player", null, 0, 1, 0), 1, 2, 1);
+		GameObject player = Box (Make ("Player", null, 0, 1, 0), 0.8f, 1.6f, 0.8f);
 		player.AddComponent<PlayerController> ().speed = 10;
 		GameObject cam = Make ("Main Camera", player.transform, 0, 0.8f, 0);
 		cam.AddComponent<CameraController> ().sensitivity = 1;

@@ -62,6 +62,7 @@ namespace UnityEngine
 			Physics.Reset ();
 			frame = 0;
 			load = null;
+			(Application.loadedLevel, Application.loadedLevelName) = (0, "");
 			Input.Set (new string[0], 0, 0);
 		}
 	}
