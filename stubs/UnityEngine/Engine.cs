@@ -38,6 +38,7 @@ namespace UnityEngine
 			frame++;
 		}
 
+		// Start goes once to each script not started yet, the other messages to the started ones.
 		static void Tell (string message, bool starting)
 		{
 			foreach (MonoBehaviour script in Live<MonoBehaviour> ())

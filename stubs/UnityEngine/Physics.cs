@@ -9,6 +9,7 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody => GetComponent<Rigidbody> ();
 
+		// The point's offset from the box's centre, then the box's half sizes.
 		float[] Sides (Vector3 point)
 		{
 			Vector3 centre = transform.position, size = transform.localScale;
@@ -39,8 +40,9 @@ namespace UnityEngine
 
 		internal bool Overlaps (Collider other)
 		{
-			float[] o = Sides (other.transform.position), s = other.Sides (other.transform.position);
-			return Math.Abs (o [0]) < o [3] + s [3] && Math.Abs (o [1]) < o [4] + s [4] && Math.Abs (o [2]) < o [5] + s [5];
+			float[] o = Sides (other.transform.position);
+			Vector3 size = other.transform.localScale / 2;
+			return Math.Abs (o [0]) < o [3] + size.x && Math.Abs (o [1]) < o [4] + size.y && Math.Abs (o [2]) < o [5] + size.z;
 		}
 	}
 
