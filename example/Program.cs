@@ -87,8 +87,9 @@ public static class Level
 		lift.up = true;
 		GameObject fan = Make ("Fan", null, -3, 1.5f, 0);
 		Make ("Base", fan.transform, 0, -1, 0, 0, -90);
-		Box (Make ("Blades", fan.transform), 1, 2, 2).AddComponent<FanController> ();
-		fan.transform.FindChild ("Blades").GetComponent<Collider> ().isTrigger = true;
+		GameObject blades = Box (Make ("Blades", fan.transform), 1, 2, 2);
+		blades.GetComponent<Collider> ().isTrigger = true;
+		blades.AddComponent<FanController> ();
 		Box (Make ("Wall", null, 6, 1.5f, -2), 4, 3, 0.5f).AddComponent<BlankScript> ();
 	}
 
@@ -149,7 +150,6 @@ public static class Program
 			foreach (string word in line.Split (' ', StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] parts = word.Split (':', 2);
-				GameObject shown = parts.Length == 2 ? GameObject.Find (parts [1]) : null;
 				if (parts [0] == "look")
 				{
 					string[] by = parts [1].Split (',');
@@ -160,9 +160,13 @@ public static class Program
 				{
 					GameObject.Find ("TI").GetComponent<Text> ().text = parts [1];
 				}
-				else if (parts [0] == "click" && shown != null && Level.clicks.ContainsKey (shown))
+				else if (parts [0] == "click")
 				{
-					Level.clicks [shown] ();
+					GameObject shown = GameObject.Find (parts [1]);
+					if (shown != null && Level.clicks.ContainsKey (shown))
+					{
+						Level.clicks [shown] ();
+					}
 				}
 				else
 				{
@@ -171,13 +175,13 @@ public static class Program
 			}
 			Input.Set (keys, x, y);
 			Engine.Step ();
-			if (GameObject.Find ("Player") == null && Application.loadedLevelName == "Main Menu")
-			{
-				Console.WriteLine ("level Main Menu");
-				return;
-			}
 			if (GameObject.Find ("Player") == null)
 			{
+				if (Application.loadedLevelName == "Main Menu")
+				{
+					Console.WriteLine ("level Main Menu");
+					return;
+				}
 				Level.Build (mode);
 			}
 			Console.WriteLine (Seen ());
