@@ -66,7 +66,7 @@ public static class Level
 		laser.Flat = laserDrone;
 		laser.gameObject.AddComponent<LineRenderer> ();
 		GameObject spotDrone = Drone ("Spot Drone", enemies, -6, 4, 14, 0, "N", false);
-		flatten spot = Box (Make ("Spotlight", spotDrone.transform, 0, -0.5f, 0, 0, 90), 0.3f, 0.3f, 0.3f, 8).AddComponent<flatten> ();
+		flatten spot = Box (Make ("Spotlight", spotDrone.transform, 0, -0.5f), 0.3f, 0.3f, 0.3f, 8).AddComponent<flatten> ();
 		spot.Flat = spotDrone;
 		Make ("Spot", spot.transform).AddComponent<Light> ().spotAngle = 40;
 

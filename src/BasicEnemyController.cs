@@ -33,8 +33,8 @@ public class BasicEnemyController : MonoBehaviour
 		tr = GetComponent<Transform> ();
 		ptr = player.GetComponent<Transform> ();
 		look = new Ray (tr.position, tr.forward);
-		// Starts at -1 so the first increment makes the cycle begin at zero.
-		count = -1;
+		// Starts at zero, as each cycle does after its reset, so every cycle is the same length.
+		count = 0;
 	}
 	
 	void FixedUpdate ()

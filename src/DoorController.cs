@@ -93,11 +93,14 @@ public class DoorController : MonoBehaviour
 		{
 			light.color = Color.red;
 		}
-		// Fires every frame while the player stays in range, so the fade can start more than once.
+		// The end time follows the player while in range, but the fade starts only once.
 		if (isOpen && distance.magnitude < 2) 
 		{
 			levelEnd = (int)Time.time;
-			StartCoroutine (Fade ());
+			if (!an.GetBool ("Fade"))
+			{
+				StartCoroutine (Fade ());
+			}
 		}
 	}
 

@@ -56,6 +56,7 @@ public class GameOverSubmit : MonoBehaviour
 
 	public void Mm()
 	{
+		scoreScript.score = 0;
 		Application.LoadLevel ("Main Menu");
 	}
 }

@@ -42,6 +42,7 @@ public class Laser : MonoBehaviour
 			Quaternion ry = GetComponent<Transform>().rotation;
 			Vector3 ey = ry.eulerAngles;
 			ey.Set (0f, Flat.GetComponent<Transform> ().rotation.eulerAngles.y, 0f);
+			GetComponent<Transform>().eulerAngles = ey;
 		} 
 		else if (lineRenderer.isVisible) 
 			lineRenderer.enabled = false;

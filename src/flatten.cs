@@ -39,6 +39,7 @@ public class flatten : MonoBehaviour
 			Quaternion ry = GetComponent<Transform>().rotation;
 			Vector3 ey = ry.eulerAngles;
 			ey.Set (0f, Flat.GetComponent<Transform> ().rotation.eulerAngles.y, 0f);
+			GetComponent<Transform>().eulerAngles = ey;
 		} 
 	}
 

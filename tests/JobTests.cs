@@ -112,12 +112,12 @@ public class JobTests
 		BasicEnemyController sweep = Get<BasicEnemyController> ("Security Camera");
 		sweep.subType = "left";
 		sweep.duration = 1;
+		Frames (10);
+		Assert.Equal (177, sweep.transform.eulerAngles.y, 0.1f);
 		Frames (11);
-		Assert.Equal (176.7f, sweep.transform.eulerAngles.y, 0.1f);
-		Frames (11);
-		float begun = sweep.transform.eulerAngles.y;
+		Assert.Equal (180, sweep.transform.eulerAngles.y, 0.1f);
 		Frames (21 * 3);
-		Assert.Equal (begun, sweep.transform.eulerAngles.y, 0.1f);
+		Assert.Equal (180, sweep.transform.eulerAngles.y, 0.1f);
 	}
 
 	[Fact]
@@ -197,7 +197,7 @@ public class JobTests
 	public void BlinkingLightSpotsOnlyWhileItsLightIsOn ()
 	{
 		Place ("Player", -6, 1, 8);
-		Frames (51);
+		Frames (50);
 		Assert.False (Over);
 		Assert.Null (GameObject.Find ("Glow"));
 		Frames (1);
@@ -229,7 +229,8 @@ public class JobTests
 		DoorController door = Get<DoorController> ("Door");
 		Assert.Equal (Color.red, door.light.color);
 		door.isOpen = true;
-		Frames (124);
+		// Fades begun at frames 143 and 144 would end in the same frame.
+		Frames (142);
 		Assert.Equal (Color.green, door.light.color);
 		Place ("Player", 0, 1, 15);
 		Frames (1);
@@ -295,7 +296,7 @@ public class JobTests
 		TakeDown ("Spot Drone");
 		Place ("Player", 6, 1, 3);
 		Frames (2);
-		Place ("Player", -6, 1, 14);
+		Place ("Player", -6, 1, 22);
 		Frames (2);
 		Assert.False (Over);
 		Assert.False (Get<LineRenderer> ("Laser").enabled);
@@ -348,12 +349,11 @@ public class JobTests
 	[Fact]
 	public void SpotlightConeIsHalfItsSpotAngleAndLayersZeroAndThreeBlockIt ()
 	{
-		Place ("Player", -6, 1, 15);
+		Place ("Player", -6, 1, 20);
 		Frames (1);
 		Assert.False (Over);
 		Get<Light> ("Spot").spotAngle = 50;
-		Transform wall = Place ("Wall", -6, 2.5f, 14.5f);
-		wall.localScale = new Vector3 (2, 0.2f, 2);
+		Transform wall = Place ("Wall", -6, 1.5f, 17);
 		Frames (1);
 		Assert.False (Over);
 		wall.gameObject.layer = 8;
@@ -411,5 +411,7 @@ public class JobTests
 		Frames (2);
 		Assert.True (GameObject.Find ("MM") != null && GameObject.Find ("Sub") == null);
 		Assert.Equal ("Your score was 50", Get<Text> ("Score").text);
+		Get<GameOverSubmit> ("Game Over").Mm ();
+		Assert.Equal (0, saver.score);
 	}
 }
