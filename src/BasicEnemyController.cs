@@ -68,7 +68,7 @@ public class BasicEnemyController : MonoBehaviour
 	/// steps one way and 50 back, for 0.3 degrees of yaw per step.
 	/// </summary>
 	void horizEnemy(){
-		detectEnemy ();
+		detectPlayer ();
 		count++;
 		if (subType.Equals ("left"))
 		{
@@ -109,7 +109,7 @@ public class BasicEnemyController : MonoBehaviour
 	/// Tilts up and down with the same two-half timing as the horizontal sweep.
 	/// </summary>
 	void vertiEnemy(){
-		detectEnemy ();
+		detectPlayer ();
 		count++;
 		if (subType.Equals ("up"))
 		{
@@ -155,7 +155,7 @@ public class BasicEnemyController : MonoBehaviour
 			if (count > duration*10 && count <= duration*20)
 			{
 				light.SetActive(true);
-				detectEnemy();
+				detectPlayer();
 			}
 			else if (count > duration*20)
 			{
@@ -177,12 +177,12 @@ public class BasicEnemyController : MonoBehaviour
 			{
 				count = 0;
 				light.SetActive (true);
-				detectEnemy();
+				detectPlayer();
 			}
 			else
 			{
 				light.SetActive (true);
-				detectEnemy();
+				detectPlayer();
 			}
 		}
 		else {Debug.Log("Error! Wrong Subtype for " + gameObject.name + "! Enter 'on' or 'off'");}
@@ -192,7 +192,7 @@ public class BasicEnemyController : MonoBehaviour
 	/// Spots the player inside a 17 degree half-angle cone. The ray is cut 1 unit short so that
 	/// hitting the player's own collider does not count as a block.
 	/// </summary>
-	void detectEnemy ()
+	void detectPlayer ()
 	{
 		playerRay = new Ray (tr.position, new Vector3 (ptr.position.x - tr.position.x, ptr.position.y - tr.position.y, ptr.position.z - tr.position.z));
 		look = new Ray (tr.position, tr.forward);
