@@ -36,8 +36,7 @@ public class flatten : MonoBehaviour
 		if (!isDown) 
 		{
 			detectPlayer();
-			Quaternion ry = GetComponent<Transform>().rotation;
-			Vector3 ey = ry.eulerAngles;
+			Vector3 ey = GetComponent<Transform>().rotation.eulerAngles;
 			ey.Set (0f, Flat.GetComponent<Transform> ().rotation.eulerAngles.y, 0f);
 			GetComponent<Transform>().eulerAngles = ey;
 		} 
