@@ -65,6 +65,7 @@ namespace UnityEngine
 			load = null;
 			(Application.loadedLevel, Application.loadedLevelName) = (0, "");
 			Input.Set (new string[0], 0, 0);
+			Input.EndFrame ();
 		}
 	}
 
