@@ -6,9 +6,9 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 // Each test builds the example's level in the stand-in's one scene and runs its frames.
-public class JobTests
+public class LevelTests
 {
-	public JobTests ()
+	public LevelTests ()
 	{
 		Engine.Reset ();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory ().FullName;
@@ -329,7 +329,7 @@ public class JobTests
 			inside = System.Math.Max (inside, fired.velocity.y);
 		}
 		Assert.True (inside > 0);
-		Assert.Equal (inside - 0.02f, fired.velocity.y, 0.0001f);
+		Assert.Equal (inside - Time.deltaTime, fired.velocity.y, 0.0001f);
 	}
 
 	[Fact]
