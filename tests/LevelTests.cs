@@ -74,11 +74,11 @@ public class LevelTests
 	[Fact]
 	public void WalkingAndLookingStopWhileDetected ()
 	{
+		Transform player = Get<Transform> ("Player");
 		Frames (10, "w");
-		Assert.Equal (2, GameObject.Find ("Player").transform.position.z, 3);
+		Assert.Equal (2, player.position.z, 3);
 		Look (90, 30);
 		Frames (5, "w");
-		Transform player = GameObject.Find ("Player").transform;
 		Assert.Equal (1, player.position.x, 3);
 		Assert.Equal (2, player.position.z, 3);
 		Assert.Equal (330, Get<Transform> ("Main Camera").localRotation.eulerAngles.x, 1);
@@ -125,7 +125,7 @@ public class LevelTests
 	{
 		Place ("Player", 6, 1, 3);
 		Frames (1);
-		Assert.NotNull (GameObject.Find ("Game Over"));
+		Assert.True (Over);
 		Assert.True (Get<PlayerController> ("Player").detected);
 	}
 
